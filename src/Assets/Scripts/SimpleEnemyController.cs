@@ -303,7 +303,7 @@ public class SimpleEnemyController : MonoBehaviour
 
        
         if (bulletsShot < weapon.bulletsPerTap && bulletsLeft > 0)
-            Invoke("Shoot", weapon.timeBetweenShots);
+            Invoke("attackTarget", weapon.timeBetweenShots);
     }
 
 
