@@ -66,6 +66,7 @@ public class EnemyActivateScript : MonoBehaviour
                 objectsInBox.Add(parent);
             }
 
+            parent = col.transform;
             while (parent.parent != null && parent.GetComponent<EnemyController>() == null)
             {
                 parent = parent.parent;
