@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static int? levelToLoad;
+        static double clock;
 
         //The builder of each level, by index, that Application.LoadLevel calls
         public static readonly Dictionary<int, Action> Levels = new Dictionary<int, Action>();
@@ -50,7 +51,7 @@ namespace UnityEngine
         public static void Frame(float step)
         {
             Time.deltaTime = step * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.time = (float)(clock += Time.deltaTime);
             Awake(Behaviours());
             foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
             {
