@@ -52,13 +52,13 @@ namespace UnityEngine
         {
             Time.deltaTime = step * Time.timeScale;
             Time.time = (float)(clock += Time.deltaTime);
-            Awake(Behaviours());
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
+            Awake(Object.FindObjectsOfType<MonoBehaviour>());
+            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => !b.started))
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");
             }
-            List<MonoBehaviour> running = Behaviours().Where(b => b.started).ToList();
+            List<MonoBehaviour> running = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started).ToList();
             if (Time.timeScale > 0)
             {
                 running.ForEach(b => Call(b, "FixedUpdate"));
@@ -82,8 +82,6 @@ namespace UnityEngine
                 Call(behaviour, "Awake");
             }
         }
-
-        static List<MonoBehaviour> Behaviours() => Scene().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
         internal static void Send(GameObject target, string message, object argument)
         {
