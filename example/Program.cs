@@ -19,19 +19,21 @@ public static class Host
 {
     public const float Step = 0.02f;
 
+    public static GameController Game => GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
+
     //A line is a frame count (1 when left out), then the inputs held for those frames, separated by commas:
     //an axis with its value (Mouse X=3) or a button alone (Fire1). restart, quit and clear press the menu's buttons.
     public static void Play(string line)
     {
-        string[] words = line.Trim().Split(' ', 2);
         string inputs = line.Trim();
+        string[] words = inputs.Split(' ', 2);
         int frames = 1;
         if (int.TryParse(words[0], out int count))
         {
             frames = count;
             inputs = words.Length > 1 ? words[1] : "";
         }
-        GameController game = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
+        GameController game = Game;
         switch (inputs)
         {
             case "restart":
@@ -61,7 +63,7 @@ public static class Host
     //What the screen shows: the HUD's texts, the menu when it is shown, and where the player stands
     public static string Hud()
     {
-        GameController game = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
+        GameController game = Game;
         PlayerController player = game.Player.GetComponent<PlayerController>();
         return "HP " + player._HP.text + "   Gold " + game._PlayerGold.text
             + "   Ammo: small " + game._PlayerSmallBulletsLeft.text + ", large " + game._PlayerLargeBulletsLeft.text

@@ -19,7 +19,7 @@ static class Game
 
     public static PlayerController PlayerController => Player.GetComponent<PlayerController>();
 
-    public static GameController Control => GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
+    public static GameController Control => Host.Game;
 
     public static GunScript Gun => Player.GetComponentInChildren<GunScript>();
 
