@@ -21,7 +21,10 @@ namespace UnityEngine
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static int? levelToLoad;
-        static double clock;
+        static double clock, fixedClock;
+
+        //Unity's default fixed timestep: FixedUpdate and physics run at this rate, not once a frame
+        const float FixedStep = 0.02f;
 
         //The builder of each level, by index, that Application.LoadLevel calls
         public static readonly Dictionary<int, Action> Levels = new Dictionary<int, Action>();
@@ -47,7 +50,7 @@ namespace UnityEngine
             Levels[level]();
         }
 
-        //One frame of step seconds: Awake, Start, FixedUpdate and physics unless time is stopped, Update, due invokes, destroys
+        //One frame of step seconds: Awake, Start, FixedUpdate and physics for each fixed step now due (none while time is stopped), Update, due invokes, destroys
         public static void Frame(float step)
         {
             Time.deltaTime = step * Time.timeScale;
@@ -59,11 +62,13 @@ namespace UnityEngine
                 Call(behaviour, "Start");
             }
             List<MonoBehaviour> running = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started).ToList();
-            if (Time.timeScale > 0)
+            for (; fixedClock + FixedStep <= clock; fixedClock += FixedStep)
             {
+                Time.deltaTime = FixedStep;
                 running.ForEach(b => Call(b, "FixedUpdate"));
-                Physics.Simulate(Time.deltaTime);
+                Physics.Simulate(FixedStep);
             }
+            Time.deltaTime = step * Time.timeScale;
             running.ForEach(b => Call(b, "Update"));
             RunInvocations();
             DestroyDoomed();
