@@ -71,6 +71,11 @@ public class JobTests
             Assert.Same(weapons[i], Game.Gun.weapon);
             Assert.Same(weapons[i].ShotSound, Game.Gun.GunSound.clip);
         }
+        //A key pressed in a frame that has no fixed step is not missed
+        Input.Hold("Weapon2", 1);
+        Engine.Frame(Host.Step / 2);
+        Input.ReleaseAll();
+        Assert.Same(weapons[1], Game.Gun.weapon);
     }
 
     [Fact]

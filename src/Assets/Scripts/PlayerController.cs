@@ -146,7 +146,6 @@ public class PlayerController : MonoBehaviour
         if(!GamePaused)
         {
             PlayerMovement();
-            GetWeaponSelect();
         }
 
     }
@@ -154,7 +153,10 @@ public class PlayerController : MonoBehaviour
 
     private void Update()
     {
-     
+        if(!GamePaused)
+        {
+            GetWeaponSelect();
+        }
 
 
     }
