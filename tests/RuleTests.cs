@@ -81,9 +81,7 @@ public class RuleTests
         SimpleEnemyController boss = Object.FindObjectsOfType<SimpleEnemyController>().Single(e => e.weapon.bulletsPerTap == 3);
         Game.MovePlayer(boss.transform.position + new Vector3(0, 0, -5));
         boss.Activated = true;
-        Host.Play("1");
-        boss.Activated = false;
-        Host.Play("80");
+        Host.Play("81");
         Assert.Equal(10 - 3, Game.PlayerController.PlayerHP);
     }
 }

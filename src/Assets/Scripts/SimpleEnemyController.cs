@@ -139,6 +139,7 @@ public class SimpleEnemyController : MonoBehaviour
                             RandomSoundPitch();
                             SpitSound.Play();
 
+                            readyToShoot = false;
                             Invoke("attackTarget", 1);
                             ModelAnimator.SetTrigger("Attacked");
                         }
