@@ -26,8 +26,6 @@ public class EndPortalScript : MonoBehaviour
         {
             
             PlayerWonLevel();
-            GameObject newPlayer = col.GetComponent<Collider>().gameObject;
-            PlayerController playThing = newPlayer.GetComponent<PlayerController>();
         }
     }
 

@@ -58,7 +58,7 @@ public class EnemyActivateScript : MonoBehaviour
             if (
                    parent.GetComponent<SimpleEnemyController>() != null
 
-                && ((Object)parent.gameObject != transform.gameObject)
+                && (parent.gameObject != transform.gameObject)
                 && (!objectsInBox.Contains(parent))
 
                 )
@@ -74,7 +74,7 @@ public class EnemyActivateScript : MonoBehaviour
             if (
                     parent.GetComponent<EnemyController>() != null
 
-                && ((Object)parent.gameObject != transform.gameObject)
+                && (parent.gameObject != transform.gameObject)
                 && (!objectsInBox.Contains(parent))
 
                 )

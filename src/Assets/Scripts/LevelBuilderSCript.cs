@@ -135,7 +135,7 @@ public class LevelBuilderSCript : MonoBehaviour
 
                             if (c > 7 && BossTileSpawned == false)
                             {
-                                var Boss = Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                                Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                                 BossTileSpawned = true;
 
                                 UnspawnedTiles--;
@@ -144,7 +144,7 @@ public class LevelBuilderSCript : MonoBehaviour
                             {
                                 //Picks a random tile, this random tile logic can be changed to build levels hard easy etc.
                                 int randomtile = Random.Range(0, MapTiles.Length);
-                                var SpawnTile = Instantiate(MapTiles[randomtile], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                                Instantiate(MapTiles[randomtile], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
 
                                 UnspawnedTiles--;
                             }
@@ -152,7 +152,7 @@ public class LevelBuilderSCript : MonoBehaviour
                         }
                         else //All tiles out spawn boss tile
                         {
-                            var Boss = Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                            Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                             BossTileSpawned = true;
 
                             UnspawnedTiles--;
@@ -183,7 +183,7 @@ public class LevelBuilderSCript : MonoBehaviour
 
                             if (c > 8 && BossTileSpawned == false)
                             {
-                                var Boss = Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                                Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                                 BossTileSpawned = true;
 
                                 UnspawnedTiles--;
@@ -192,7 +192,7 @@ public class LevelBuilderSCript : MonoBehaviour
                             {
                                 //Picks a random tile, this random tile logic can be changed to build levels hard easy etc.
                                 int randomtile = Random.Range(0, MapTiles.Length);
-                                var SpawnTile = Instantiate(MapTiles[randomtile], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                                Instantiate(MapTiles[randomtile], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
 
                                 UnspawnedTiles--;
                             }
@@ -200,7 +200,7 @@ public class LevelBuilderSCript : MonoBehaviour
                         }
                         else //All tiles out spawn boss tile
                         {
-                            var Boss = Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                            Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                             BossTileSpawned = true;
 
                             UnspawnedTiles--;
@@ -230,7 +230,7 @@ public class LevelBuilderSCript : MonoBehaviour
 
                             if (c > 9 && BossTileSpawned == false)
                             {
-                                var Boss = Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                                Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                                 BossTileSpawned = true;
 
                                 UnspawnedTiles--;
@@ -239,7 +239,7 @@ public class LevelBuilderSCript : MonoBehaviour
                             {
                                 //Picks a random tile, this random tile logic can be changed to build levels hard easy etc.
                                 int randomtile = Random.Range(0, MapTiles.Length);
-                                var SpawnTile = Instantiate(MapTiles[randomtile], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                                Instantiate(MapTiles[randomtile], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
 
                                 UnspawnedTiles--;
                             }
@@ -247,7 +247,7 @@ public class LevelBuilderSCript : MonoBehaviour
                         }
                         else //All tiles out spawn boss tile
                         {
-                            var Boss = Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
+                            Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                             BossTileSpawned = true;
 
                             UnspawnedTiles--;

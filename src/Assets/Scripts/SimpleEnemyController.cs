@@ -246,8 +246,7 @@ public class SimpleEnemyController : MonoBehaviour
 
     private float GetDistanceToTarget()
     {
-        float temp = Vector3.Distance(transform.position, target.transform.position);
-        return temp;
+        return Vector3.Distance(transform.position, target.transform.position);
     }
 
 
