@@ -219,9 +219,9 @@ public class GunScript : MonoBehaviour
 
         Vector3 directionWithSpread = directionWithoutSpread + new Vector3(x, y, 0);
 
-        int s = (1 << 6) ;//Only checks for anything in layer 6
+        int layerMask = (1 << 6) ;//Only checks for anything in layer 6
 
-        if (Physics.Raycast(transform.position, directionWithSpread,out RaycastHit hit_2 ,Mathf.Infinity,s))
+        if (Physics.Raycast(transform.position, directionWithSpread,out RaycastHit hit_2 ,Mathf.Infinity,layerMask))
         {
             Debug.Log("Did Hit    "+ hit_2.collider.gameObject.tag);
             if (hit_2.collider.gameObject.tag == "Enemy")
@@ -357,7 +357,7 @@ public class GunScript : MonoBehaviour
         currentBullet.transform.forward = directionWithSpread.normalized;
 
         currentBullet.GetComponent<Rigidbody>().AddForce(directionWithSpread.normalized * shootForce, ForceMode.Impulse);
-        int s = GetBulletsLeft();
+        int bulletsRemaining = GetBulletsLeft();
 
 
         if (muzzleFlash != null)
@@ -368,7 +368,7 @@ public class GunScript : MonoBehaviour
      
 
 
-        s--;
+        bulletsRemaining--;
         bulletsShot++;
     
         if (allowInvoke)
@@ -377,11 +377,11 @@ public class GunScript : MonoBehaviour
             allowInvoke = false;
         }
 
-        if (bulletsShot < bulletsPerTap && s > 0)
+        if (bulletsShot < bulletsPerTap && bulletsRemaining > 0)
             Invoke("Shoot", timeBetweenShots);
 
 
-        SetBulletsLeft(s);
+        SetBulletsLeft(bulletsRemaining);
     }
 
     //Allow player to shoot again after each shot

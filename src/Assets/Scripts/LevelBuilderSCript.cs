@@ -131,9 +131,9 @@ public class LevelBuilderSCript : MonoBehaviour
                         if (UnspawnedTiles > 1 || BossTileSpawned)
                         {
                             //checks to determine if spawn of boss tile occurs
-                            int c = Random.Range(0, 10);
+                            int randomValue = Random.Range(0, 10);
 
-                            if (c > 7 && BossTileSpawned == false)
+                            if (randomValue > 7 && BossTileSpawned == false)
                             {
                                 Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                                 BossTileSpawned = true;
@@ -179,9 +179,9 @@ public class LevelBuilderSCript : MonoBehaviour
                         if (UnspawnedTiles > 1 || BossTileSpawned)
                         {
                             //checks to determine if spawn of boss tile occurs
-                            int c = Random.Range(0, 10);
+                            int randomValue = Random.Range(0, 10);
 
-                            if (c > 8 && BossTileSpawned == false)
+                            if (randomValue > 8 && BossTileSpawned == false)
                             {
                                 Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                                 BossTileSpawned = true;
@@ -226,9 +226,9 @@ public class LevelBuilderSCript : MonoBehaviour
                         if (UnspawnedTiles > 1 || BossTileSpawned)
                         {
                             //checks to determine if spawn of boss tile occurs
-                            int c = Random.Range(0, 10);
+                            int randomValue = Random.Range(0, 10);
 
-                            if (c > 9 && BossTileSpawned == false)
+                            if (randomValue > 9 && BossTileSpawned == false)
                             {
                                 Instantiate(BossTiles[0], new Vector3((j * 50 - 50), 0f, (count * 50)), Quaternion.identity);
                                 BossTileSpawned = true;

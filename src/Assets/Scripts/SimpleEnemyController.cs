@@ -210,11 +210,11 @@ public class SimpleEnemyController : MonoBehaviour
     {
         //Get distance between enemy and player
         //evaulate which range how close they are
-        float temp = GetDistanceToTarget();
+        float distanceToTarget = GetDistanceToTarget();
 
-        if (temp < AttackRange)
+        if (distanceToTarget < AttackRange)
         {
-            if ( temp < MeleeRange)
+            if ( distanceToTarget < MeleeRange)
             {
                 PlayerInMeleeRange = true;
             }
@@ -356,20 +356,20 @@ public class SimpleEnemyController : MonoBehaviour
     {
         if (MeatHit.pitch < 1 && MeatHit.pitch > 0.7f)
         {
-            float g = UnityEngine.Random.Range(-0.02f, 0.02f);
-            MeatHit.pitch += g;
-            SpitSound.pitch += g;
-            Groan1Sound.pitch += g;
-            Groan2Sound.pitch += g;
+            float pitchShift = UnityEngine.Random.Range(-0.02f, 0.02f);
+            MeatHit.pitch += pitchShift;
+            SpitSound.pitch += pitchShift;
+            Groan1Sound.pitch += pitchShift;
+            Groan2Sound.pitch += pitchShift;
 
         }
         else
         {
-            float g = 0.8f + UnityEngine.Random.Range(-0.002f, 0.002f);
-            MeatHit.pitch =g;
-            SpitSound.pitch = g;
-            Groan1Sound.pitch = g;
-            Groan2Sound.pitch = g;
+            float pitch = 0.8f + UnityEngine.Random.Range(-0.002f, 0.002f);
+            MeatHit.pitch =pitch;
+            SpitSound.pitch = pitch;
+            Groan1Sound.pitch = pitch;
+            Groan2Sound.pitch = pitch;
         }
 
     }
